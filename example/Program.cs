@@ -20,7 +20,7 @@ FOnSurvivalSimulation.StartGame(
     result => Console.WriteLine("Match finished: isWon=" + result.isWon + ", your score " + result.yourscore + " (" + result.yourheadshot
         + " headshots), competitor's " + result.competitorscore + " (" + result.competitorheadshot + " headshots)"),
     ref pushExitSuddenly,
-    null);
+    () => Console.WriteLine("Exit finished"));
 pushAddScore(new PlayerAddScoreInformation { score = 10 });
 MonoBehaviour.PlaySeconds(20);
 pushAddScore(new PlayerAddScoreInformation { score = 20, isHeadshot = true });

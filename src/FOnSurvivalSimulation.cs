@@ -60,6 +60,7 @@ public class FOnSurvivalSimulation : MonoBehaviour
 		pushExitSuddenly = () => {
 			Debug.Log ("Push to server: Player has exit suddenly");
 			stopAllConnection ();
+			onExitSuccessfully ();
 		};
 	}
 

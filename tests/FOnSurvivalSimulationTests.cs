@@ -16,12 +16,13 @@ public class FOnSurvivalSimulationTests
     Action<PlayerAddScoreInformation> pushAddScore;
     Action pushPlayerDead, pushExitSuddenly;
     SurvivalStartInformation started;
+    bool exitFinished;
 
     public FOnSurvivalSimulationTests()
     {
         Console.SetOut(log);
         FOnSurvivalSimulation.StartGame(start => started = start, ref pushAddScore, competitor => competitorScores.Add(competitor.score),
-            ref pushPlayerDead, result => results.Add(result), ref pushExitSuddenly, null);
+            ref pushPlayerDead, result => results.Add(result), ref pushExitSuddenly, () => exitFinished = true);
     }
 
     [Fact]
@@ -66,10 +67,11 @@ public class FOnSurvivalSimulationTests
     }
 
     [Fact]
-    public void ExitSuddenlyStopsTheSimulatorWithoutAResult()
+    public void ExitSuddenlyStopsTheSimulatorWithoutAResultAndTellsTheExitFinished()
     {
         MonoBehaviour.PlaySeconds(7);
         pushExitSuddenly();
+        Assert.True(exitFinished);
         MonoBehaviour.PlaySeconds(120);
 
         Assert.Empty(results);
