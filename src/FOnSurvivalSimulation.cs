@@ -21,9 +21,6 @@ public class FOnSurvivalSimulation : MonoBehaviour
 	/// <param name="pushExitSuddenly">Push to server if player exit suddenly</param>
 	public void _StartGame(System.Action<SurvivalStartInformation> onStartGame, ref Action<PlayerAddScoreInformation> pushAddScore, System.Action<CompetitorScoreInformation> onPushAddScoreOfOtherPlayerFinished, ref Action pushPlayerDead, System.Action<SurvivalFinishInformation> onGameFinished, ref Action pushExitSuddenly, System.Action onExitSuccessfully)
 	{
-		var pushAddScore_UpdateCompetitorScore = onPushAddScoreOfOtherPlayerFinished;
-		var onGameFinished_CurrentOfGame = onGameFinished;
-
 		onStartGame (new SurvivalStartInformation {
             gameDuration = 1
 		});
@@ -42,18 +39,18 @@ public class FOnSurvivalSimulation : MonoBehaviour
 		for (int i = 0; i < 180; i += 5) {
 			delay (() => {
 				c_competitorScore++;
-				pushAddScore_UpdateCompetitorScore(new CompetitorScoreInformation{ score = c_competitorScore, headshot = c_competitorHeadshot });
+				onPushAddScoreOfOtherPlayerFinished(new CompetitorScoreInformation{ score = c_competitorScore, headshot = c_competitorHeadshot });
 			}, i);
 		}
 
 		pushPlayerDead = () => {
 			Debug.Log ("Player dead");
-			onGameFinished_CurrentOfGame(new SurvivalFinishInformation{ isWon=false, yourscore=c_yourScore, yourheadshot=c_yourHeadShot,competitorscore=c_competitorScore,competitorheadshot=c_competitorHeadshot});
+			onGameFinished(new SurvivalFinishInformation{ isWon=false, yourscore=c_yourScore, yourheadshot=c_yourHeadShot,competitorscore=c_competitorScore,competitorheadshot=c_competitorHeadshot});
 			stopAllConnection ();
 		};
 
 		delay(() => {
-			onGameFinished_CurrentOfGame(new SurvivalFinishInformation{ isWon=true, yourscore=c_yourScore, yourheadshot=c_yourHeadShot, competitorscore=c_competitorScore, competitorheadshot=c_competitorHeadshot});
+			onGameFinished(new SurvivalFinishInformation{ isWon=true, yourscore=c_yourScore, yourheadshot=c_yourHeadShot, competitorscore=c_competitorScore, competitorheadshot=c_competitorHeadshot});
 			stopAllConnection();
 		}, 60);
 
